@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UICharacterGridPlayerIcon : UIPlayerIcon
+{
+	private Vector2 cellSize = new Vector2(100f, 100f);
+
+	/// <summary>
+	/// Lays markers out three per row from the cell's top-left corner. Example: index 4 gives
+	/// column 1 and row -1, so (-50,50)+(50,-100) = (0,-50).
+	/// </summary>
+	public void SetPositionByIndex(UICharacterGridCell targetCell, int index)
+	{
+		Vector2 vector = new Vector2(0f - cellSize.x, cellSize.y) * 0.5f;
+		Vector2 vector2 = new Vector2(index % 3, (float)(-Mathf.FloorToInt((float)index / 3f)) * 2f);
+		SetAnchoredPosition(vector + Vector2.Scale(cellSize, vector2) * 0.5f);
+	}
+}
