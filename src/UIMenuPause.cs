@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG;
 using DG.Tweening;
-using ZalrilinRPG;
 
 public class UIMenuPause : UIMenuBase {
 

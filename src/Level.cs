@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Level : MonoBehaviour
+{
+    public Color waterColor;
+    public Color dustColor;
+}

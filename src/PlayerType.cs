@@ -1,0 +1,5 @@
+public enum PlayerType
+{
+    Human,
+    Bot,
+}
