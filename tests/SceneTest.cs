@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,8 @@ public abstract class SceneTest
         Application.systemLanguage = SystemLanguage.English;
         Console.SetOut(log);
     }
+
+    protected static readonly IEqualityComparer<float> Near = EqualityComparer<float>.Create((x, y) => Math.Abs(x - y) < 0.001f * Math.Max(1f, Math.Abs(x)), f => 0);
 
     protected static SettingsManager Settings => Scene.Get<SettingsManager>("Settings");
 
