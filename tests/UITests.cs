@@ -51,6 +51,7 @@ public class UITests : SceneTest
         HSBColor tint = HSBColor.FromColor(Cell(0).backgroundColorCharacter);
         Assert.Equal(new[] { 0.88f, 0.97f, 0.25f }, new[] { saturated.b, tint.b, tint.s }, Near);
         Assert.Equal(0.7f, HSBColor.FromColor(Cell(1).borderColor).b, 3);
+        Assert.Equal(new[] { 0.1f, 0.6f, 0.2f }, new[] { Cell(2).borderColor.r, Cell(2).borderColor.g, Cell(2).borderColor.b }, Near);
         Assert.Equal((false, Color.white), (Cell(0).padlock.activeSelf, Cell(0).sprite.color));
         Assert.Equal((UICharacterGridCell.LockState.Locked, true, 0.2f), (Cell(3).lockState, Cell(3).padlock.activeSelf, Cell(3).sprite.color.a));
     }
