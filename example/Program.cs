@@ -111,7 +111,7 @@ public static class Program
     static void Call(string path, string[] args)
     {
         object target = Walk(path, out string name);
-        foreach (MethodInfo method in (target as Type ?? target.GetType()).GetMethods(Members).Where(m => m.Name == name).OrderBy(m => m.GetParameters().Length))
+        foreach (MethodInfo method in (target as Type ?? target.GetType()).GetMethods(Members).Where(m => m.Name == name && m.GetParameters().Length >= args.Length).OrderBy(m => m.GetParameters().Length))
         {
             ParameterInfo[] parameters = method.GetParameters();
             object[] values;
@@ -120,10 +120,6 @@ public static class Program
                 values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
             }
             catch (Exception)
-            {
-                continue;
-            }
-            if (parameters.Length < args.Length)
             {
                 continue;
             }
