@@ -476,8 +476,9 @@ public class SettingsManager : Singleton<SettingsManager>
             return;
         }
 
-        OnMatchSettingsLoaded += OnMatchSettingsLoaded_InternalCallback;
-        DataManager.Instance.LoadMatchSettingsFromDisk(OnMatchSettingsLoaded);
+        Action<MatchSettings> callback = OnMatchSettingsLoaded_InternalCallback;
+        callback += OnMatchSettingsLoaded;
+        DataManager.Instance.LoadMatchSettingsFromDisk(callback);
     }
 
     void OnMatchSettingsLoaded_InternalCallback(MatchSettings loadedMatchSettings)

@@ -18,6 +18,10 @@ public class MatchTests : SceneTest
         Settings.RestoreDefaultMatchSettings(null);
         Boot();
         Assert.Equal((true, true, false), (Settings.MatchSettings.canStealOpponentDiscs, Settings.MatchSettings.dashDisarmsOpponents, Settings.MatchSettings.friendlyFire));
+        Settings.ToggleFriendlyFire(true);
+        bool friendlyFireSeen = true;
+        Settings.LoadModifiedMatchSettings(loaded => friendlyFireSeen = Settings.MatchSettings.friendlyFire);
+        Assert.False(friendlyFireSeen);
 
         Settings.ToggleFriendlyFire(true);
         Settings.SaveModifiedMatchSettings(null);
