@@ -157,14 +157,17 @@ public class ParticleManager : Singleton<ParticleManager>
         {
             Color childColor = color;
 
-            switch (effectAsset.pfxColor)
+            if (Singleton<LevelManager>.Instance.level != null)
             {
-                case PFXColor.Dust:
-                    childColor = ColorManager.Instance.GetDustColorAtPosition(position + effectAsset.offset);
-                    break;
-                case PFXColor.Water:
-                    childColor = Singleton<LevelManager>.Instance.level.waterColor;
-                    break;
+                switch (effectAsset.pfxColor)
+                {
+                    case PFXColor.Dust:
+                        childColor = ColorManager.Instance.GetDustColorAtPosition(position + effectAsset.offset);
+                        break;
+                    case PFXColor.Water:
+                        childColor = Singleton<LevelManager>.Instance.level.waterColor;
+                        break;
+                }
             }
 
             // Recolor children (like smoke) to stage dust AND the current disc
@@ -211,7 +214,7 @@ public class ParticleManager : Singleton<ParticleManager>
 
     public ParticleSystem PlayPFX(PFXType type, Vector3 position, Color color, Transform parent = null)
     {
-        Quaternion rotation = GetEffectAsset(type).prefab.transform.rotation;
+        Quaternion rotation = GetEffectAsset(type)?.prefab.transform.rotation ?? new Quaternion();
         return SpawnPFXWithColor(type, position, color, parent, rotation);
     }
 
@@ -222,7 +225,7 @@ public class ParticleManager : Singleton<ParticleManager>
 
     public ParticleSystem PlayPFX(PFXType type, Vector3 position, Transform parent = null)
     {
-        Quaternion rotation = GetEffectAsset(type).prefab.transform.rotation;
+        Quaternion rotation = GetEffectAsset(type)?.prefab.transform.rotation ?? new Quaternion();
         return SpawnPFX(type, position, parent, rotation);
     }
     
