@@ -68,35 +68,35 @@ public class UICharacterGridCell : MonoBehaviour
 		// Border colour is the character colour capped in brightness: saturated colours (s above
 		// 0.25) up to 0.88, greyish ones up to 0.7 so they stay visible against the light
 		// background.
-		HSBColor hSBColor = HSBColor.FromColor(character.Color);
-		if (hSBColor.s > 0.25f)
+		HSBColor hsbColor = HSBColor.FromColor(character.Color);
+		if (hsbColor.s > 0.25f)
 		{
-			hSBColor.b = Mathf.Min(hSBColor.b, 0.88f);
+			hsbColor.b = Mathf.Min(hsbColor.b, 0.88f);
 		}
 		else
 		{
-			hSBColor.b = Mathf.Min(hSBColor.b, 0.7f);
+			hsbColor.b = Mathf.Min(hsbColor.b, 0.7f);
 		}
-		borderColor = HSBColor.ToColor(hSBColor);
+		borderColor = HSBColor.ToColor(hsbColor);
 		// Background is a near-white tint of the same hue, e.g. s 0.6 becomes s 0.25 at b 0.97.
-		hSBColor.b = 0.97f;
-		hSBColor.s = Mathf.Min(hSBColor.s, 0.25f);
-		backgroundColorCharacter = HSBColor.ToColor(hSBColor);
+		hsbColor.b = 0.97f;
+		hsbColor.s = Mathf.Min(hsbColor.s, 0.25f);
+		backgroundColorCharacter = HSBColor.ToColor(hsbColor);
 		outline.color = borderColor;
 		outline.enabled = false;
 		background.color = backgroundColorNeutral;
-		if (Singleton<UIManager>.Instance.GetMenu(UIMenuBase.MenuType.Lobby) is UIMenuLobby uIMenuLobby)
+		if (Singleton<UIManager>.Instance.GetMenu(UIMenuBase.MenuType.Lobby) is UIMenuLobby lobbyMenu)
 		{
 			// Pre-creates one marker per player ID 0 to 5, keyed by playerID; later lookups by
 			// lobbyPlayer.playerID assume an ID in that range. Calling this twice would add
 			// duplicate keys and throw.
 			for (int i = 0; i < 6; i++)
 			{
-				UICharacterGridPlayerIcon uICharacterGridPlayerIcon = Object.Instantiate(uIMenuLobby.characterGridPlayerIconPrefab, outline.GetComponent<RectTransform>(), worldPositionStays: false);
-				uICharacterGridPlayerIcon.SetPlayer(i, PlayerType.Human);
-				playerIconPool.Add(uICharacterGridPlayerIcon.playerID, uICharacterGridPlayerIcon);
-				uICharacterGridPlayerIcon.SetColor(borderColor);
-				uICharacterGridPlayerIcon.SetActive(isActive: false);
+				UICharacterGridPlayerIcon playerIcon = Object.Instantiate(lobbyMenu.characterGridPlayerIconPrefab, outline.GetComponent<RectTransform>(), worldPositionStays: false);
+				playerIcon.SetPlayer(i, PlayerType.Human);
+				playerIconPool.Add(playerIcon.playerID, playerIcon);
+				playerIcon.SetColor(borderColor);
+				playerIcon.SetActive(isActive: false);
 			}
 		}
 		if (!Singleton<GameManager>.Instance.IsCharacterUnlocked(character.characterType))
@@ -139,9 +139,9 @@ public class UICharacterGridCell : MonoBehaviour
 		sprite.color = Color.white;
 		// This HSB value is computed but never applied; the background comes from the team colour
 		// instead.
-		HSBColor hSBColor = HSBColor.FromColor(Singleton<ColorManager>.Instance.teamColors[lobbyPlayer.team]);
-		hSBColor.b = 0.97f;
-		hSBColor.s = Mathf.Min(hSBColor.s, 0.33f);
+		HSBColor hsbColor = HSBColor.FromColor(Singleton<ColorManager>.Instance.teamColors[lobbyPlayer.team]);
+		hsbColor.b = 0.97f;
+		hsbColor.s = Mathf.Min(hsbColor.s, 0.33f);
 		outline.enabled = false;
 		background.color = Singleton<ColorManager>.Instance.GetTeamBackgroundColor(lobbyPlayer.team);
 	}
@@ -170,19 +170,19 @@ public class UICharacterGridCell : MonoBehaviour
 			}
 			// The dictionary indexer throws if the player's ID was never pooled, so the null check
 			// below never catches a missing entry.
-			UICharacterGridPlayerIcon uICharacterGridPlayerIcon = playerIconPool[lobbyPlayer.playerID];
-			if (uICharacterGridPlayerIcon != null)
+			UICharacterGridPlayerIcon playerIcon = playerIconPool[lobbyPlayer.playerID];
+			if (playerIcon != null)
 			{
-				uICharacterGridPlayerIcon.SetActive(isActive: true);
+				playerIcon.SetActive(isActive: true);
 				// Only a newly added marker changes the layout, so positions are recomputed just
 				// then.
-				if (!activePlayerIcons.Contains(uICharacterGridPlayerIcon))
+				if (!activePlayerIcons.Contains(playerIcon))
 				{
-					activePlayerIcons.Add(uICharacterGridPlayerIcon);
+					activePlayerIcons.Add(playerIcon);
 					UpdateAllPlayerIconPositions();
 				}
-				uICharacterGridPlayerIcon.SetPlayer(lobbyPlayer.playerID, lobbyPlayer.playerType);
-				uICharacterGridPlayerIcon.StartBouncing();
+				playerIcon.SetPlayer(lobbyPlayer.playerID, lobbyPlayer.playerType);
+				playerIcon.StartBouncing();
 			}
 			if (lobbyPlayersCurrentlySelecting.Count > 0)
 			{
@@ -208,18 +208,18 @@ public class UICharacterGridCell : MonoBehaviour
 			// Copies the list first because each SelectClosestAvailableGridCell call can deselect
 			// this cell and remove players from lobbyPlayersCurrentlySelecting while it is being
 			// walked.
-			UILobbyPlayer[] array = new UILobbyPlayer[lobbyPlayersCurrentlySelecting.Count];
-			for (int i = 0; i < array.Length; i++)
+			UILobbyPlayer[] selectingPlayers = new UILobbyPlayer[lobbyPlayersCurrentlySelecting.Count];
+			for (int i = 0; i < selectingPlayers.Length; i++)
 			{
-				array[i] = lobbyPlayersCurrentlySelecting[i];
+				selectingPlayers[i] = lobbyPlayersCurrentlySelecting[i];
 			}
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < selectingPlayers.Length; j++)
 			{
 				// Every other player hovering here is pushed to another cell, leaving only the
 				// ready player.
-				if (array[j] != lobbyPlayer)
+				if (selectingPlayers[j] != lobbyPlayer)
 				{
-					array[j].SelectClosestAvailableGridCell(this);
+					selectingPlayers[j].SelectClosestAvailableGridCell(this);
 				}
 			}
 			UpdateAllPlayerIconPositions();
@@ -239,13 +239,13 @@ public class UICharacterGridCell : MonoBehaviour
 			{
 				lobbyPlayersCurrentlySelecting.Remove(lobbyPlayer);
 			}
-			UICharacterGridPlayerIcon uICharacterGridPlayerIcon = playerIconPool[lobbyPlayer.playerID];
-			if (uICharacterGridPlayerIcon != null)
+			UICharacterGridPlayerIcon playerIcon = playerIconPool[lobbyPlayer.playerID];
+			if (playerIcon != null)
 			{
-				uICharacterGridPlayerIcon.SetActive(isActive: false);
-				if (activePlayerIcons.Contains(uICharacterGridPlayerIcon))
+				playerIcon.SetActive(isActive: false);
+				if (activePlayerIcons.Contains(playerIcon))
 				{
-					activePlayerIcons.Remove(uICharacterGridPlayerIcon);
+					activePlayerIcons.Remove(playerIcon);
 					UpdateAllPlayerIconPositions();
 				}
 			}
@@ -316,25 +316,25 @@ public class UICharacterGridCell : MonoBehaviour
 
 	public void JiggleInDirection(MoveDirection direction)
 	{
-		Vector2 vector = Vector2.zero;
+		Vector2 offset = Vector2.zero;
 		switch (direction)
 		{
 		case MoveDirection.Left:
-			vector = new Vector2(-1f, 0f);
+			offset = new Vector2(-1f, 0f);
 			break;
 		case MoveDirection.Right:
-			vector = new Vector2(1f, 0f);
+			offset = new Vector2(1f, 0f);
 			break;
 		case MoveDirection.Up:
-			vector = new Vector2(0f, 1f);
+			offset = new Vector2(0f, 1f);
 			break;
 		case MoveDirection.Down:
-			vector = new Vector2(0f, -1f);
+			offset = new Vector2(0f, -1f);
 			break;
 		}
 		// Nudges the outline 8 units toward the direction, then returns it to centre;
-		// MoveDirection.None gives a zero vector and no visible movement.
-		DOTween.Sequence().Append(outline.transform.DOLocalMove((Vector3)(vector * 8f), 0.05f)).Append(outline.transform.DOLocalMove(Vector3.zero, 0.1f));
+		// MoveDirection.None gives a zero offset and no visible movement.
+		DOTween.Sequence().Append(outline.transform.DOLocalMove((Vector3)(offset * 8f), 0.05f)).Append(outline.transform.DOLocalMove(Vector3.zero, 0.1f));
 	}
 
 	/// <summary>

@@ -25,8 +25,8 @@ public class UICircleWipeTester : MonoBehaviour
 			{
 				// Converts the target's world position plus the wipe's offset into screen space
 				// for the wipe focus.
-				Vector2 vector = Singleton<Camera3D>.Instance.gameCamera.WorldToScreenPoint(target.position + wipe.wipeFocusOffset);
-				wipe.SetFocusPosition(vector);
+				Vector2 screenPosition = Singleton<Camera3D>.Instance.gameCamera.WorldToScreenPoint(target.position + wipe.wipeFocusOffset);
+				wipe.SetFocusPosition(screenPosition);
 				wipe.SetProgress(0.95f);
 			}
 		}

@@ -64,7 +64,7 @@ public class UICreditsScroller : MonoBehaviour
 		}
 		// Last frame's position, kept so the fade-out fires only on the frame the bottom is
 		// reached.
-		float verticalNormalizedPosition = scrollRect.verticalNormalizedPosition;
+		float previousPosition = scrollRect.verticalNormalizedPosition;
 		global::Rewired.Player currentMasterPlayer = Singleton<UIManager>.Instance.GetCurrentMasterPlayer();
 		if (currentMasterPlayer.GetAxis("UIVertical") < 0f)
 		{
@@ -110,7 +110,7 @@ public class UICreditsScroller : MonoBehaviour
 				softEdgeBottom.DOComplete();
 				softEdgeBottom.DOFade(1f, 0.3f);
 			}
-			else if (scrollRect.verticalNormalizedPosition <= 0.01f && verticalNormalizedPosition > 0.01f)
+			else if (scrollRect.verticalNormalizedPosition <= 0.01f && previousPosition > 0.01f)
 			{
 				softEdgeBottom.DOComplete();
 				softEdgeBottom.DOFade(0f, 0.2f);
