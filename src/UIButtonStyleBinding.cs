@@ -50,9 +50,9 @@ public class UIButtonStyleBinding : UIButtonStyle
 
 	public override void Bounce()
 	{
-		base.transform.DOComplete();
+		transform.DOComplete();
 		onSubmitTween.Goto(0f, complete: true);
-		if (!(selectable.image == null))
+		if (selectable.image != null)
 		{
 			Singleton<UIManager>.Instance.VibrateMasterPlayer(1, 1f, 0.03f);
 		}

@@ -162,7 +162,7 @@ public class UICharacterGridCell : MonoBehaviour
 			}
 		}
 		selectionState = SelectionState.Selected;
-		if (!(lobbyPlayer == null))
+		if (lobbyPlayer != null)
 		{
 			if (!lobbyPlayersCurrentlySelecting.Contains(lobbyPlayer))
 			{
@@ -196,10 +196,10 @@ public class UICharacterGridCell : MonoBehaviour
 
 	public void OnReady(UILobbyPlayer lobbyPlayer)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(value: true);
 		selectionState = SelectionState.Ready;
 		DOTween.Sequence().Append(outline.transform.DOScale(Selected_Scale * 1.15f, 0.1f).SetEase(Ease.InQuad)).Append(outline.transform.DOScale(Selected_Scale, 0.1f).SetEase(Ease.OutQuad));
-		if (!(lobbyPlayer == null))
+		if (lobbyPlayer != null)
 		{
 			if (!lobbyPlayersCurrentlySelecting.Contains(lobbyPlayer))
 			{
@@ -233,7 +233,7 @@ public class UICharacterGridCell : MonoBehaviour
 
 	public void OnDeselect(UILobbyPlayer lobbyPlayer)
 	{
-		if (!(lobbyPlayer == null))
+		if (lobbyPlayer != null)
 		{
 			if (lobbyPlayersCurrentlySelecting.Contains(lobbyPlayer))
 			{
@@ -274,7 +274,7 @@ public class UICharacterGridCell : MonoBehaviour
 	/// </summary>
 	public void Fill(UILobbyPlayer lobbyPlayer, bool tween = true)
 	{
-		if (!(lobbyPlayer == null))
+		if (lobbyPlayer != null)
 		{
 			SetTeamCharacter(lobbyPlayer);
 			background.enabled = true;
@@ -334,7 +334,7 @@ public class UICharacterGridCell : MonoBehaviour
 		}
 		// Nudges the outline 8 units toward the direction, then returns it to centre;
 		// MoveDirection.None gives a zero offset and no visible movement.
-		DOTween.Sequence().Append(outline.transform.DOLocalMove((Vector3)(offset * 8f), 0.05f)).Append(outline.transform.DOLocalMove(Vector3.zero, 0.1f));
+		DOTween.Sequence().Append(outline.transform.DOLocalMove(offset * 8f, 0.05f)).Append(outline.transform.DOLocalMove(Vector3.zero, 0.1f));
 	}
 
 	/// <summary>

@@ -10,8 +10,8 @@ public class UICharacterGridPlayerIcon : UIPlayerIcon
 	/// </summary>
 	public void SetPositionByIndex(UICharacterGridCell targetCell, int index)
 	{
-		Vector2 topLeftCorner = new Vector2(0f - cellSize.x, cellSize.y) * 0.5f;
-		Vector2 gridSlot = new Vector2(index % 3, (float)(-Mathf.FloorToInt((float)index / 3f)) * 2f);
+		Vector2 topLeftCorner = new Vector2(-cellSize.x, cellSize.y) * 0.5f;
+		Vector2 gridSlot = new Vector2(index % 3, -Mathf.FloorToInt(index / 3f) * 2f);
 		SetAnchoredPosition(topLeftCorner + Vector2.Scale(cellSize, gridSlot) * 0.5f);
 	}
 }

@@ -65,7 +65,7 @@ public class UICreditsScroller : MonoBehaviour
 		// Last frame's position, kept so the fade-out fires only on the frame the bottom is
 		// reached.
 		float previousPosition = scrollRect.verticalNormalizedPosition;
-		global::Rewired.Player currentMasterPlayer = Singleton<UIManager>.Instance.GetCurrentMasterPlayer();
+		Rewired.Player currentMasterPlayer = Singleton<UIManager>.Instance.GetCurrentMasterPlayer();
 		if (currentMasterPlayer.GetAxis("UIVertical") < 0f)
 		{
 			scrollTargetPosition -= inputScrollDistance / scrollRect.content.rect.height;
@@ -98,7 +98,7 @@ public class UICreditsScroller : MonoBehaviour
 			scrollTargetPosition = Mathf.Clamp01(scrollTargetPosition);
 			scrollRect.verticalNormalizedPosition = Mathf.Lerp(scrollRect.verticalNormalizedPosition, scrollTargetPosition, scrollSpeedManual * Time.unscaledDeltaTime);
 		}
-		if (!(softEdgeBottom != null))
+		if (softEdgeBottom == null)
 		{
 			return;
 		}
