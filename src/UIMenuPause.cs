@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG;
 using DG.Tweening;
 
 public class UIMenuPause : UIMenuBase {
@@ -13,7 +12,7 @@ public class UIMenuPause : UIMenuBase {
     public override void Init() {
         // Reset to transparent so each opening fades fully from 0 to 1 over 0.15s.
         canvasGroup.alpha = 0f;
-        DG.Tweening.DOTweenModuleUI.DOFade(canvasGroup, 1, 0.15f);
+        canvasGroup.DOFade(1, 0.15f);
         Singleton<UIManager>.Instance.ZoomFrom(1.111f, 0.15f);
         Singleton<Camera3D>.Instance.LerpFOVTo(17.5f, 0.15f);
         base.Init();
