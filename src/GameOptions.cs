@@ -37,7 +37,7 @@ public class GameOptions
     public GameOptions()
     {
         // An empty language makes ChangeLanguage fall back to the system language.
-        language = ""; // Invalid language gets replaced by system language.
+        language = "";
 
         secondKeyboardAllowed = false;
         xinput = true;
